@@ -96,14 +96,20 @@ namespace UnityEngine
 
 		internal static IEnumerable<Component> ActiveComponents(Type type)
 		{
-			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(c => type.IsInstanceOfType(c)).ToList();
+			foreach (Component c in components)
+				if (type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) yield return c;
 		}
 
 		internal static GameObject Find(string name)
 		{
-			List<GameObject> named = objects.Where(o => o.name == name).ToList();
-			if (named.Count == 0) return new GameObject(name, true) { placeholder = true };
-			return named.FirstOrDefault(o => o.activeInHierarchy);
+			bool named = false;
+			foreach (GameObject o in objects)
+				if (o.name == name)
+				{
+					if (o.activeInHierarchy) return o;
+					named = true;
+				}
+			return named ? null : new GameObject(name, true) { placeholder = true };
 		}
 
 		// Instantiate: copies an object with its children and components into the scene.

@@ -10,19 +10,20 @@ namespace UnityEngine
 {
 	internal static class SceneFile
 	{
+		static readonly JsonDocumentOptions options = new JsonDocumentOptions { AllowTrailingCommas = true };
 		static readonly string[] objectKeys = { "name", "tag", "active", "position", "scale", "components", "children", "prefab" };
 
 		internal static void LoadScene(string name)
 		{
 			string file = Path.Combine(AppContext.BaseDirectory, "Assets", "Scenes", name + ".json");
-			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), options))
 				foreach (JsonElement e in doc.RootElement.EnumerateArray())
 					Build(e, null, true);
 		}
 
 		internal static GameObject LoadPrefab(string file)
 		{
-			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), options))
 				return Build(doc.RootElement, null, false);
 		}
 
