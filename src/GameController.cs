@@ -6,7 +6,7 @@ public class GameController : MonoBehaviour
 	public int CurrentAdventurerCount=3;
 	private DungeonInfos _info;
 	public int CurrentMonsterCount;
-	private string _adventurerUnderMouse;
+	private string _adventurerUnderMouse=string.Empty;
 	private Pet _petUnderMouse;
 	private string _selectedAdventurer=string.Empty;
 	private int _itemUnderMouse=-1;
@@ -538,9 +538,9 @@ public class GameController : MonoBehaviour
 		if(_inventory.Count>4){
 			_inventory.RemoveAt(4);
 		}
-		// Selection index 3 from stuff is cleared here because the inventory has just shifted.
-		// Stock selection indices move up by one so they still point at the same item.
-		if(_selectedItem==3 && _selectedItemIsFromStuff){
+		// A stock selection at index 3 is cleared here because that item has just been dropped.
+		// Other stock selection indices move up by one so they still point at the same item.
+		if(_selectedItem==3 && !_selectedItemIsFromStuff){
 			_selectedItem=-1;
 			changeCursor();
 		}
@@ -851,9 +851,11 @@ public class GameController : MonoBehaviour
 		PauseGroup.SetActive(true);
 		PauseGroup.GetComponent<GraphPause>().UpdateAdventurersInfos();
 		Time.timeScale=0;
+		_paused=true;
 	}
 
 	public void unpause(){
+		_paused=false;
 		PauseGroup.SetActive(false);
 		Time.timeScale=1;
 	}

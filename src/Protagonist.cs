@@ -80,9 +80,9 @@ public class Protagonist : MonoBehaviour {
 		// 0.6 takes 8 frames.
 		if (nextHealthRatio != _currentHealthRatio) {
 			if (nextHealthRatio < _currentHealthRatio) {
-				_currentHealthRatio = Mathf.Min(_currentHealthRatio + 0.05f, nextHealthRatio);
-			} else {
 				_currentHealthRatio = Mathf.Max(_currentHealthRatio - 0.05f, nextHealthRatio);
+			} else {
+				_currentHealthRatio = Mathf.Min(_currentHealthRatio + 0.05f, nextHealthRatio);
 			}
 			transform.Find("HUD_Status").transform.Find("LifeJauge").GetComponent<Transform>().localScale = new Vector3(1, _currentHealthRatio, 1);
 		}

@@ -9,7 +9,9 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal const float frame = 1f / 30f;
+		// 1/30 s, a hair long as a real frame is never exact: sums of exact 1/30f hit 0.5f on the dot,
+		// which Unity never does (PopupManager waits for more than 0.5 s and would wait forever).
+		internal const float frame = 0.0333334f;
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return frame * timeScale; } }
 		public static float realtimeSinceStartup { get; internal set; }

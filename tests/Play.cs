@@ -12,7 +12,7 @@ public static class Play
 
 	public static void Start(string scene, bool keepPrefs = false, int width = 1280, int height = 720)
 	{
-		string prefs = Path.Combine(Path.GetTempPath(), "dungeon-test-prefs.json");
+		string prefs = Path.Combine(Path.GetTempPath(), "dungeon-test-prefs-" + Environment.ProcessId + ".json");
 		if (!keepPrefs) File.Delete(prefs);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
 		Output = new StringWriter();

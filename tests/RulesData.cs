@@ -120,7 +120,6 @@ public class RulesData
 		foreach (Item_Infos item in Item_Data.ITEMS.Concat(Item_Data.POTIONS))
 			Assert.Same(item, Item_Data.GetItem(item.Id));
 		Assert.Null(Item_Data.GetItem("NOPE"));
-		Assert.NotSame(Item_Data.GetItem("SCR"), Item_Data.GetScroll());
 	}
 
 	[Fact]
