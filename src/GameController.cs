@@ -827,10 +827,10 @@ public class GameController : MonoBehaviour
 		float currentWorth=-1;
 		float itemWorth=-1;
 		if(item.Type==0){
-			// Worth is the modifier's magnitude plus a stat. A negative modifier adds STRENGTH and
-			// a non-negative one adds INTEL.
-			currentWorth=Mathf.Abs(GetSelectedAdventurer().CurrentStuff.Weapon.Modifier)+(GetSelectedAdventurer().CurrentStuff.Weapon.Modifier<0?GetSelectedAdventurer()._info.STRENGTH:GetSelectedAdventurer()._info.INTEL);
-			itemWorth=Mathf.Abs(item.Modifier)+(item.Modifier<0?GetSelectedAdventurer()._info.STRENGTH:GetSelectedAdventurer()._info.INTEL);
+			// Worth is the modifier's magnitude plus a stat. A negative (magic) modifier adds INTEL
+			// and a non-negative one adds STRENGTH, as the attack does.
+			currentWorth=Mathf.Abs(GetSelectedAdventurer().CurrentStuff.Weapon.Modifier)+(GetSelectedAdventurer().CurrentStuff.Weapon.Modifier<0?GetSelectedAdventurer()._info.INTEL:GetSelectedAdventurer()._info.STRENGTH);
+			itemWorth=Mathf.Abs(item.Modifier)+(item.Modifier<0?GetSelectedAdventurer()._info.INTEL:GetSelectedAdventurer()._info.STRENGTH);
 		}else if(item.Type==1){
 			currentWorth=(GetSelectedAdventurer().CurrentStuff.Armor!=null?GetSelectedAdventurer().CurrentStuff.Armor.Modifier:0);
 			itemWorth=item.Modifier;
@@ -1903,7 +1903,7 @@ public class GameController : MonoBehaviour
 				if(GetSelectedAdventurer()._info.Special=="FIRE"||
 				   GetSelectedAdventurer()._info.Special=="POISON"||
 				   GetSelectedAdventurer()._info.Special=="DISARM"||
-				   GetSelectedAdventurer()._info.Special=="WARCRY"){
+				   GetSelectedAdventurer()._info.Special=="BATTLECRY"){
 					FindObjectOfType<SoundManager>().PlaySound("Error");
 					return;
 				}

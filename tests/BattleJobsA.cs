@@ -39,7 +39,7 @@ public class BattleJobsA
 	[Fact]
 	public void Job16_HeroSelection()
 	{
-		Run(new[] { "SHI_1" }, new string[0], "Knight", "Priest", "Bard");
+		Run(new[] { "MAW_2", "SHI_1" }, new string[0], "Knight", "Priest", "Bard");
 		Play.Run("click Hero1/Collision");
 		Assert.True(Host.Resolve("Hero1/SelectionSprite").GetComponent<SpriteRenderer>().enabled);
 		Assert.Equal("MAW_1", Sprite("StructureWeapon/Picture"));
@@ -66,6 +66,8 @@ public class BattleJobsA
 		Assert.Equal("SHI_1", Sprite("StructureShield/Picture"));
 		Assert.False(Shown("Item0/IsBetter"));
 		Assert.False(Shown("Item0/IsWorse"));
+		// A wand is worth its magnitude plus INTEL: less than the Knight's sword with his STRENGTH.
+		Assert.True(Shown("Item1/IsWorse"));
 		NoException();
 	}
 
@@ -199,7 +201,7 @@ public class BattleJobsA
 	[Fact]
 	public void Job20_Special()
 	{
-		var gc = Run(null, new string[0], "Knight", "Priest", "Mage");
+		var gc = Run(null, new string[0], "Knight", "Priest", "KnightB");
 		Play.Run("click Hero1/Collision");
 		Assert.True(Shown("SpecialReady"));
 		Play.Run("key Alpha1");
@@ -215,7 +217,7 @@ public class BattleJobsA
 		Assert.Equal(5, Hero(0)._currentSpecial);
 		Assert.Equal(1, gc.Specials);
 
-		// FIRE with every enemy dead: refused with an error sound.
+		// BATTLECRY with every enemy dead: refused with an error sound.
 		while (Object.FindObjectsOfType<Monster>().Any(m => m.alive))
 			foreach (Monster m in Object.FindObjectsOfType<Monster>().Where(m => m.alive)) m.die();
 		int n = Play.Output.ToString().Length;
