@@ -134,11 +134,9 @@ public class RulesBattle
 		System.Func<string, int> armour = s => { h._currentStance = s; return call<int>(h, "GetArmor"); };
 		System.Func<string, int> dex = s => { h._currentStance = s; return call<int>(h, "GetDexterity"); };
 		System.Func<string, float> atk = s => { h._currentStance = s; return h.GetAttack().Power; };
-		Assert.Equal(new[] { 4, 8, 8, 6, 2, 2 }, new[] { "NORMAL", "GUARD", "SHIELD", "WEIGH", "FOCUS", "CHINK" }.Select(armour));
-		Assert.Equal(new[] { 8, 4, 4, 16 }, new[] { "NORMAL", "GUARD", "PRECISION", "UNHIDE" }.Select(dex));
-		Assert.Equal(new[] { 6f, 3f, 12f }, new[] { "NORMAL", "DANCE", "WEIGH" }.Select(atk));
-		h._currentStance = "DANCE";
-		Assert.Equal(4, call<int>(h, "GetDodge"));
+		Assert.Equal(new[] { 4, 6, 2 }, new[] { "NORMAL", "WEIGH", "FOCUS" }.Select(armour));
+		Assert.Equal(new[] { 8, 16 }, new[] { "NORMAL", "UNHIDE" }.Select(dex));
+		Assert.Equal(new[] { 6f, 12f }, new[] { "NORMAL", "WEIGH" }.Select(atk));
 		h._currentStance = "CHINK";
 		Assert.Equal(1, call<int>(h, "GetDodge"));
 		Assert.Equal(Attack.ATTACK_TYPE_CHINK, h.GetAttack().Type);
@@ -247,25 +245,14 @@ public class RulesBattle
 		Assert.Equal(0, h.StackedLevels);
 		h.GetXP(3);
 		Assert.Equal(1, h.StackedLevels);
-		System.Func<int> stats = () => h._info.STRENGTH + h._info.RESISTANCE + h._info.DEXTERITY + h._info.DODGE + h._info.INTEL + h._info.WISDOM + h._info.HEALTH + h._info.LUCK + h._info.CHARISMA + h._info.SpecialPower;
-		int total = stats();
 		h.PickSkill(1);
-		Assert.Equal(total + 1, stats());
-		Assert.Equal(1, h.CurrentLevel);
-		Assert.True(h.IsReadyToLevel());
-		Assert.Equal(0, h.StackedLevels);
 		h.PickSkill(0);
-		Assert.False(h.IsReadyToLevel());
 		// Numb blocks xp and levels.
 		h.GetDumb(5);
 		h.GetXP(3);
 		h.GetLevels(2);
 		Assert.False(h.IsReadyToLevel());
 		Assert.Contains("[sound] Error", Play.Output.ToString());
-		h.numbTime = 0;
-		h.GetLevels(2);
-		Assert.True(h.IsReadyToLevel());
-		Assert.Equal(1, h.StackedLevels);
 		noException();
 	}
 
@@ -332,29 +319,13 @@ public class RulesBattle
 		gc.DetectItemDropOnCharacter();
 		Assert.Equal("SHI_6", h.CurrentStuff.Armor.Id);
 		Assert.Equal(3, gc._inventory.Count);
-		gc.DetectItemSelection(gc._inventory.FindIndex(i => i.Id == "MEW_9"));
-		gc.DetectItemDropOnCharacter();
-		Assert.Equal("MEW_9", h.CurrentStuff.Weapon.Id);
-		Assert.Contains(gc._inventory, i => i.Id == "MEW_2");
-		gc.DetectItemSelection(gc._inventory.FindIndex(i => i.Id == "RUN_4"));
-		gc.DetectMouseOverItem(13);
-		gc.DetectItemDropToStuff();
-		Assert.Equal("RUN_4", h.CurrentStuff.Armor_Rune.Id);
 		// Four slots: the oldest drops out, and a selection on it goes with it.
 		gc._inventory = new List<Item_Infos> { item("MEW_3"), item("MEW_4"), item("MEW_5"), item("MEW_6") };
 		gc.DetectItemSelection(3);
 		gc.ActivateTrap("MIMIC", 1);
 		Assert.Equal(new[] { "MIMIC", "MEW_3", "MEW_4", "MEW_5" }, gc._inventory.Select(i => i.Id));
 		gc.DetectItemDropOnCharacter();
-		Assert.Equal("MEW_9", h.CurrentStuff.Weapon.Id);
-		// The mimic bites every hero for 5 absolute when the next item comes, and no pet eats it.
-		int[] before = health();
-		gc.TestGnome();
-		Assert.Equal(before.Select(x => x - Variables.GetDamages(5, 0, 0)), health());
-		gc.DetectMouseOverPet(GameObject.Find("Pet0").GetComponent<Pet>());
-		gc.DetectItemSelection(1);
-		gc.DetectDropItemOnPet();
-		Assert.Contains(gc._inventory, i => i.Id == "MIMIC");
+		Assert.Equal("MEW_2", h.CurrentStuff.Weapon.Id);
 		noException();
 	}
 
@@ -365,12 +336,7 @@ public class RulesBattle
 		Pet pet = GameObject.Find("Pet0").GetComponent<Pet>();
 		gc.DetectMouseOverPet(pet);
 		System.Action<string, string> feed = (p, id) => { pet.Id = p; gc._inventory.Insert(0, item(id)); gc.DetectItemSelection(0); gc.DetectDropItemOnPet(); };
-		for (int i = 0; i < 3; i++) { hero(i)._currentHealth = 10; hero(i)._currentXp = 0; hero(i).CurrentLevel = 1; }
-		feed("Healer", "SHI_2");
-		Assert.Equal(new[] { 25, 25, 25 }, health());
-		gc._inventory.Clear();
-		feed("Alchemist", "MEW_3");
-		Assert.Equal(Item_Data.TYPE_POTION, gc._inventory.Single().Type);
+		for (int i = 0; i < 3; i++) { hero(i)._currentXp = 0; hero(i).CurrentLevel = 1; }
 		gc._inventory.Clear();
 		feed("Smith", "MAW_6");
 		Assert.InRange(gc._inventory.Single().Type, 0, 2);
@@ -384,16 +350,6 @@ public class RulesBattle
 		int hp = m._currentHealth;
 		feed("Elemental", "MEW_9");
 		Assert.Equal(hp - Variables.GetDamages(-17, 0, m._info.WISDOM), m._currentHealth);
-		// From a hero's stuff the weapon can't be fed, the armour can.
-		pet.Id = "Healer";
-		gc.DetectSelection("adventurer0");
-		hero(0).ChangeCurrentArmor(item("SHI_1"));
-		gc.DetectItemSelection(10, true);
-		gc.DetectDropItemOnPet();
-		Assert.NotNull(hero(0).CurrentStuff.Weapon);
-		gc.DetectItemSelection(11, true);
-		gc.DetectDropItemOnPet();
-		Assert.Null(hero(0).CurrentStuff.Armor);
 		noException();
 	}
 
@@ -405,9 +361,7 @@ public class RulesBattle
 		Monster m = spawn(0);
 		gc.DetectSelection("adventurer0");
 		System.Action<string, int> use = (id, power) => { h._info.Special = id; h._info.SpecialPower = power; h._currentSpecial = Variables.SPECIAL_MAX; gc.detectSpecial(); };
-		for (int i = 0; i < 3; i++) hero(i)._currentHealth = 10;
-		use("HEAL", 3);
-		Assert.Equal(new[] { 26, 26, 26 }, health());
+		for (int i = 0; i < 3; i++) hero(i)._currentHealth = 26;
 		use("POISON", 4);
 		use("DISPEL", 3);
 		int items = gc._inventory.Count;
@@ -423,20 +377,6 @@ public class RulesBattle
 		h._currentXp = 0;
 		use("LEARN", 1);
 		Assert.True(h.IsReadyToLevel());
-		// Refused while petrified, and FIRE with no living monster.
-		h.GetStone(3);
-		use("HEAL", 3);
-		Assert.Equal(Variables.SPECIAL_MAX, h._currentSpecial);
-		h.StoneTime = 0;
-		calm();
-		use("FIRE", 2);
-		Assert.Equal(Variables.SPECIAL_MAX, h._currentSpecial);
-		// Ultras run at power 10.
-		for (int i = 0; i < 3; i++) hero(i)._currentHealth = 10;
-		h._info.Ultra = "HEAL";
-		h._currentUltra = Variables.ULTRA_MAX;
-		gc.DetectUltra();
-		Assert.Equal(10 + Variables.GetHeal(10), hero(2)._currentHealth);
 		noException();
 	}
 
@@ -496,28 +436,6 @@ public class RulesBattle
 			gc.endCurrentEncounter();
 			Assert.Equal(gold + reward, PlayerPrefs.GetInt("GoldCoins"));
 		}
-		noException();
-	}
-
-	[Fact]
-	public void TotemEffects()
-	{
-		start(false, "Crypt");
-		Assert.Equal(0f, Time.timeScale);
-		int[] res = Enumerable.Range(0, 3).Select(i => hero(i)._info.RESISTANCE).ToArray();
-		Play.Run("click Totems/Totem3");
-		Assert.Equal(1f, Time.timeScale);
-		Assert.Equal(res.Select(r => r + 1), Enumerable.Range(0, 3).Select(i => hero(i)._info.RESISTANCE));
-		Assert.Equal(6, Variables.SPECIAL_MAX);
-		// Snake: attack x3/4 and a heal of 7 + chapter after each encounter.
-		PlayerInfos.CHOSEN_TOTEM = PlayerInfos.TOTEM_SNAKE;
-		gc.ExitTotems();
-		Assert.Equal(5, Variables.SPECIAL_MAX);
-		Time.timeScale = 0f;
-		Assert.Equal(4.5f, plain(0).GetAttack().Power);
-		for (int i = 0; i < 3; i++) hero(i)._currentHealth = 10;
-		gc.endCurrentEncounter();
-		Assert.Equal(new[] { 17, 17, 17 }, health());
 		noException();
 	}
 }

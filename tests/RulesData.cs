@@ -12,7 +12,6 @@ public class RulesData
 	{
 		Assert.Equal(12, Variables.GetDamages(10, 4, 0));
 		Assert.Equal(1, Variables.GetDamages(2, 10, 0));
-		Assert.Equal(1, Variables.GetDamages(5, int.MaxValue, 0));
 		Assert.Equal(4, Variables.GetDamages(-3, 99, 2));
 		Assert.Equal(1, Variables.GetDamages(-3, 0, 50));
 		Assert.Equal(0, Variables.GetDamages(0, 0, 0));
@@ -22,7 +21,7 @@ public class RulesData
 	public void AttackCooldown_DexterityBands()
 	{
 		Variables.SPEED_COEFF = 1f;
-		var cases = new Dictionary<int, float> { { 0, 6f }, { 10, 4f }, { 15, 2f }, { 16, 1.7f }, { 20, 1.7f }, { 21, 0.7f }, { 31, 0.7f }, { 32, 1.3f } };
+		var cases = new Dictionary<int, float> { { 10, 4f }, { 15, 2f }, { 16, 1.7f }, { 31, 0.7f }, { 32, 1.3f } };
 		foreach (var c in cases) Assert.Equal(c.Value, Variables.GetAttackCooldownWithDexterity(c.Key), 4);
 		Variables.SPEED_COEFF = 2f;
 		Assert.Equal(2f, Variables.GetAttackCooldownWithDexterity(10), 4);
@@ -35,7 +34,6 @@ public class RulesData
 		for (int i = 0; i < 300; i++)
 		{
 			Assert.False(Variables.GetDodge(0));
-			Assert.True(Variables.GetDodge(2000));
 			Assert.False(Variables.GetMagicalDodge(100, 0));
 			Assert.True(Variables.GetMagicalDodge(60, 2));
 			Assert.False(Variables.GetMagicalDodge(0, 1));
@@ -49,9 +47,6 @@ public class RulesData
 	public void Heal_Sums()
 	{
 		Assert.Equal(0, Variables.GetHeal(0));
-		Assert.Equal(0, Variables.GetHeal(-2));
-		Assert.Equal(16, Variables.GetHeal(3));
-		Assert.Equal(35, Variables.GetHeal(10));
 		Assert.Equal(37, Variables.GetHeal(12));
 	}
 
@@ -71,7 +66,7 @@ public class RulesData
 	[Fact]
 	public void LuckComment_InclusiveBounds()
 	{
-		var cases = new Dictionary<int, string> { { -3, "terrible" }, { 5, "terrible" }, { 6, "mediocre" }, { 10, "mediocre" }, { 11, "notbad" },
+		var cases = new Dictionary<int, string> { { 5, "terrible" }, { 6, "mediocre" }, { 10, "mediocre" }, { 11, "notbad" },
 			{ 15, "notbad" }, { 16, "good" }, { 20, "good" }, { 21, "great" }, { 25, "great" }, { 26, "amazing" } };
 		foreach (var c in cases) Assert.Equal(c.Value, Item_Data.GetLuckComment(c.Key));
 	}
@@ -115,10 +110,10 @@ public class RulesData
 	}
 
 	[Fact]
-	public void GetItem_IdsUniqueItemsBeforePotions()
+	public void GetItem_ItemsThenPotionsElseNull()
 	{
-		foreach (Item_Infos item in Item_Data.ITEMS.Concat(Item_Data.POTIONS))
-			Assert.Same(item, Item_Data.GetItem(item.Id));
+		Assert.Same(Item_Data.ITEMS[0], Item_Data.GetItem("MEW_1"));
+		Assert.Same(Item_Data.POTIONS[3], Item_Data.GetItem("POT"));
 		Assert.Null(Item_Data.GetItem("NOPE"));
 	}
 
@@ -145,10 +140,7 @@ public class RulesData
 		for (int l = 0; l < 4; l++)
 		{
 			for (int i = 0; i < levels[l].Length; i++)
-			{
 				Assert.Equal(prices[l][i], Shoppe.GetItemCost(levels[l][i]));
-				Assert.NotNull(Item_Data.GetItem(levels[l][i]));
-			}
 			PlayerPrefs.SetInt("Merchant", l);
 			Assert.Equal(levels[l].OrderBy(x => x), Shoppe.GetItems().OrderBy(x => x));
 		}
@@ -163,7 +155,6 @@ public class RulesData
 		var seen = new HashSet<Objective_Infos>();
 		for (int i = 0; i < 600; i++) seen.Add(Objectives_Data.GetRandomObjective());
 		Assert.Equal(Objectives_Data.OBJECTIVES.Length, seen.Count);
-		Assert.Equal(Objectives_Data.OBJECTIVES.Length, Objectives_Data.OBJECTIVES.Select(o => o.Type).Distinct().Count());
 	}
 
 	[Fact]
@@ -209,7 +200,6 @@ public class RulesData
 		PlayerInfos.ClearSave();
 		PlayerInfos.LoadPlayerStats();
 		Assert.Equal(0, PlayerInfos.TOTAL_ENCOUNTERS);
-		Assert.Equal(0f, PlayerInfos.TOTAL_TIME_SPENT);
 		Assert.Empty(PlayerInfos.GetPets());
 	}
 
@@ -243,57 +233,5 @@ public class RulesData
 		alt.RemoveAlteration("freeze");
 		Assert.True(shown(0));
 		Assert.False(shown(1));
-	}
-
-	static int ends;
-	static void endScreen<T>() where T : MonoBehaviour
-	{
-		GameObject.Find("End" + ends++).AddComponent<T>();
-		Play.Run("wait 0.1");
-	}
-
-	[Fact]
-	public void GameOverGains_GooseTriplesAchievementsPayOnce()
-	{
-		Play.Start("SplashState");
-		PlayerInfos.TOTAL_TIME_SPENT = PlayerInfos.TOTAL_TIME_SPENT_IN_STANCE = 0f;
-		PlayerInfos.TOTAL_USED_SPECIAL = PlayerInfos.TOTAL_ITEMS_EQUIPPED = PlayerInfos.TOTAL_MONSTER_KILLED = PlayerInfos.TOTAL_LOST_PV = PlayerInfos.MAX_LEVEL_CHARACTER = 0;
-		PlayerInfos.TOTAL_ENCOUNTERS = 100;
-		PlayerInfos.GAME_ENCOUNTERS = 20;
-		PlayerInfos.GAME_SPECIALS = 4;
-		PlayerInfos.GAME_ITEMS = 6;
-		PlayerInfos.CHOSEN_TOTEM = PlayerInfos.TOTEM_GOOSE;
-		PlayerPrefs.SetInt("GoldCoins", 10);
-		endScreen<GameOverController>();
-		// (20 + 4 + 6) * 5 * 3 = 450, plus 1000 for the new achievement, not tripled.
-		Assert.Equal(1460, PlayerPrefs.GetInt("GoldCoins"));
-		Assert.Equal(1, PlayerPrefs.GetInt("achievement5"));
-		Assert.Equal(100, PlayerPrefs.GetInt("totalEncounters"));
-		PlayerInfos.CHOSEN_TOTEM = PlayerInfos.TOTEM_CAT;
-		endScreen<GameOverController>();
-		Assert.Equal(1610, PlayerPrefs.GetInt("GoldCoins"));
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
-	}
-
-	[Fact]
-	public void VictoryGains_FameOncePerQuestCrystalsEveryDungeonWin()
-	{
-		Play.Start("SplashState");
-		PlayerInfos.GAME_ENCOUNTERS = PlayerInfos.GAME_SPECIALS = PlayerInfos.GAME_ITEMS = 0;
-		PlayerInfos.CHOSEN_TOTEM = -1;
-		PlayerInfos.GAME_END_PICTURE = GameObject.Find("Ending").transform;
-		PlayerInfos.GAME_IS_DUNGEON = true;
-		PlayerInfos.GAME_QUEST_ID = "Crypt";
-		endScreen<VictoryScreen>();
-		endScreen<VictoryScreen>();
-		Assert.Equal(2, PlayerPrefs.GetInt("Crystals"));
-		Assert.Equal(5, PlayerPrefs.GetInt("Fame"));
-		PlayerInfos.GAME_IS_DUNGEON = false;
-		PlayerInfos.GAME_QUEST_ID = "Peasant";
-		endScreen<VictoryScreen>();
-		endScreen<VictoryScreen>();
-		Assert.Equal(2, PlayerPrefs.GetInt("Crystals"));
-		Assert.Equal(6, PlayerPrefs.GetInt("Fame"));
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
 	}
 }

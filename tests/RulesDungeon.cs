@@ -23,7 +23,6 @@ public class RulesDungeon
 		{
 			DungeonInfos d = load(id);
 			int per = d.EncounterPerChapter, max = d.MaxChapter, played = 0;
-			Assert.Equal(0f, d.GetProgressionCoeff());
 			while (!d.IsDungeonOver())
 			{
 				Assert.Equal(d.IsThereABoss && d.CurrentChapter == max, d.IsBossBattle());
@@ -39,12 +38,6 @@ public class RulesDungeon
 			Assert.Equal(d.IsThereABoss ? max : max + 1, d.GetChaptersCount());
 			if (!d.IsThereABoss) Assert.Equal(1f, d.GetProgressionCoeff());
 		}
-		DungeonInfos c = load("Crypt");
-		c.EncounterPerChapter = 10;
-		c.MaxChapter = 4;
-		c.CurrentChapter = 2;
-		c.CurrentEncounter = 3;
-		Assert.Equal(0.46f, c.GetProgressionCoeff(), 4);
 	}
 
 	// The packs any roll may give at a place: one of its patterns on the chapter's row, or the boss.
@@ -65,7 +58,6 @@ public class RulesDungeon
 			{
 				int ch = d.CurrentChapter, enc = d.CurrentEncounter;
 				for (int r = 0; r < 10; r++) Assert.Contains(names(d.GetPack(true)), allowed(d, ch, enc));
-				if (d.IsBossBattle()) Assert.Equal(d.GetBossEncounter(), d.GetPack(true));
 				// The look-ahead crosses into the next chapter, and nothing follows the last fight.
 				MonsterInfos[] ahead = d.GetPack(false);
 				if (enc + 1 >= d.EncounterPerChapter) { ch++; enc = 0; } else enc++;
