@@ -35,7 +35,7 @@ namespace UnityEngine
 
 		internal static Component Create(Type type, GameObject o)
 		{
-			Component c = (Component)Activator.CreateInstance(type == typeof(Component) ? typeof(Renderer) : type);
+			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = o;
 			c.createdFrame = frameIndex;
 			FillDefaults(c, 0);
