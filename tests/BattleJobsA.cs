@@ -30,11 +30,7 @@ public class BattleJobsA
 		return r.enabled && r.sprite != null ? r.sprite.name : null;
 	}
 
-	static string Text(string path) { return Host.Resolve(path).GetComponent<TextMesh>().text; }
-
 	static Adventurer Hero(int i) { return Host.Resolve("Hero" + i).GetComponent<Adventurer>(); }
-
-	static void NoException() { Assert.DoesNotContain("[exception]", Play.Output.ToString()); }
 
 	[Fact]
 	public void Job16_HeroSelection()
@@ -46,21 +42,21 @@ public class BattleJobsA
 		Assert.Null(Sprite("StructureShield/Picture"));
 		Assert.Null(Sprite("StructureWeaponRune/Picture"));
 		Assert.Null(Sprite("StructureShieldRune/Picture"));
-		Assert.Equal("1", Text("LevelText"));
+		Assert.Equal("1", Play.Text("LevelText"));
 		Assert.Null(Sprite("XPStructure/XP0"));
 		Assert.Equal("HEAL", Sprite("SpecialPicture"));
 		Assert.Equal("ANTISPELL", Sprite("StancePicture"));
 		Assert.Equal("HEAL", Sprite("UltraPicture"));
 		Assert.Equal("Pri", Sprite("HeroPortrait"));
-		Assert.Equal("Priest", Text("HeroName"));
-		Assert.Equal(Enumerable.Range(0, 3).Sum(i => Hero(i)._info.LUCK).ToString(), Text("LuckCounter"));
+		Assert.Equal("Priest", Play.Text("HeroName"));
+		Assert.Equal(Enumerable.Range(0, 3).Sum(i => Hero(i)._info.LUCK).ToString(), Play.Text("LuckCounter"));
 		// The wood shield in stock beats no armour.
 		Assert.Equal("SHI_1", Sprite("Item0/Picture"));
 		Assert.True(Shown("Item0/IsBetter"));
 
 		Play.Run("click Hero2/Collision");
 		Assert.False(Shown("Hero1/SelectionSprite"));
-		Assert.Equal("Bard", Text("HeroName"));
+		Assert.Equal("Bard", Play.Text("HeroName"));
 		Assert.Null(Host.Resolve("UltraSlot"));
 		Play.Run("click Hero0/Collision");
 		Assert.Equal("SHI_1", Sprite("StructureShield/Picture"));
@@ -68,7 +64,7 @@ public class BattleJobsA
 		Assert.False(Shown("Item0/IsWorse"));
 		// A wand is worth its magnitude plus INTEL: less than the Knight's sword with his STRENGTH.
 		Assert.True(Shown("Item1/IsWorse"));
-		NoException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -84,7 +80,7 @@ public class BattleJobsA
 		Assert.Equal("Adventurer2", Host.Resolve("Hero0/Picture/SubPicture").GetComponent<SpriteRenderer>().sortingLayerName);
 		Assert.Equal("Adventurer1", Host.Resolve("Hero1/Picture/SubPicture").GetComponent<SpriteRenderer>().sortingLayerName);
 		Assert.Contains("[sound] Switch", Play.Output.ToString());
-		Assert.Equal(Hero(0)._info.Name, Text("HeroName"));
+		Assert.Equal(Hero(0)._info.Name, Play.Text("HeroName"));
 
 		// A tangled living hero stays in its lane.
 		Hero(2).GetTangle(5);
@@ -93,7 +89,7 @@ public class BattleJobsA
 		Assert.Equal("adventurer0", Hero(1).tag);
 		Assert.Equal("adventurer2", Hero(2).tag);
 		Assert.Contains("[sound] Error", Play.Output.ToString().Substring(n));
-		NoException();
+		Play.NoException();
 	}
 
 	static string[] Stock(GameController gc) { return gc._inventory.Select(i => i.Id).ToArray(); }
@@ -128,7 +124,7 @@ public class BattleJobsA
 		Play.Run("drag StructureShield Hero1/Collision");
 		Assert.Null(knight.CurrentStuff.Armor);
 		Assert.Equal("SHI_1", Hero(1).CurrentStuff.Armor.Id);
-		Assert.Equal("Priest", Text("HeroName"));
+		Assert.Equal("Priest", Play.Text("HeroName"));
 		Play.Run("drag Item1 Hero2/Collision");
 		Assert.True(Hero(2).IsReadyToLevel());
 		Assert.Equal(new[] { "RUN_4", "MEW_1" }, Stock(gc));
@@ -145,7 +141,7 @@ public class BattleJobsA
 		Assert.Equal(3, gc._inventory.Count);
 		Assert.True(Hero(1)._currentHealth > priest);
 		Assert.Contains("[sound] SpellHeal", Play.Output.ToString());
-		NoException();
+		Play.NoException();
 	}
 
 	// Texts that FloatingTexts show over a unit.
@@ -195,7 +191,7 @@ public class BattleJobsA
 		Play.Run("drag Item0 Pet0");
 		Assert.Equal("MIMIC", gc._inventory[0].Id);
 		Assert.Contains("[sound] Error", Play.Output.ToString().Substring(n));
-		NoException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -225,7 +221,7 @@ public class BattleJobsA
 		Assert.Equal(5, Hero(2)._currentSpecial);
 		Assert.Contains("[sound] Error", Play.Output.ToString().Substring(n));
 		Assert.Equal(1, gc.Specials);
-		NoException();
+		Play.NoException();
 	}
 
 	static int Stat(Adventurer a, string method)
@@ -265,7 +261,7 @@ public class BattleJobsA
 		gc.MonsterAttack(ghost);
 		Assert.Equal(texts + 1, Floating("Hero2").Length);
 		if (lane != "Hero2") Assert.Equal(laneTexts, Floating(lane).Length);
-		NoException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -287,6 +283,6 @@ public class BattleJobsA
 		Play.Run("click Hero0/Collision", "click UltraSlot");
 		Assert.Equal(0, Hero(0)._currentUltra);
 		Assert.Equal(2, gc.Specials);
-		NoException();
+		Play.NoException();
 	}
 }

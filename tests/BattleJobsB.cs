@@ -24,19 +24,9 @@ public class BattleJobsB
 		return UnityEngine.Object.FindObjectOfType<GameController>().GetAdventurerWithId("adventurer" + i);
 	}
 
-	static string Text(string path)
-	{
-		return Host.Resolve(path).GetComponent<TextMesh>().text;
-	}
-
 	static string Loc(string id)
 	{
 		return UnityEngine.Object.FindObjectOfType<LocDatabase>().GetLocalizedEntry(id);
-	}
-
-	static void NoException()
-	{
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
 	}
 
 	static int Stat(ProtagonistSheet s, string id)
@@ -73,11 +63,11 @@ public class BattleJobsB
 			Play.Run("click LevelUpGroup/Stat" + level);
 			Assert.Equal(before + 1, Stat(a._info, skills[level]));
 			Assert.Equal(level, a.CurrentLevel);
-			Assert.Equal((level + 1).ToString(), Text("LevelText"));
+			Assert.Equal((level + 1).ToString(), Play.Text("LevelText"));
 		}
 		Assert.Null(Host.Resolve("LevelUpGroup"));
 		Assert.Contains("[sound] LevelDone", Play.Output.ToString());
-		NoException();
+		Play.NoException();
 	}
 
 	// What each event and peril leaves behind (inventory held count before the click).
@@ -106,8 +96,8 @@ public class BattleJobsB
 	{
 		Assert.Equal(0f, Time.timeScale);
 		string id = Host.Resolve(group + "/choice" + choice).GetComponent<SpriteRenderer>().sprite.name;
-		Assert.Equal(Loc(id), Text(group + "/choice" + choice + "/scroll/titleText"));
-		Assert.Equal(Loc(id + "DescEvent"), Text(group + "/choice" + choice + "/Description"));
+		Assert.Equal(Loc(id), Play.Text(group + "/choice" + choice + "/scroll/titleText"));
+		Assert.Equal(Loc(id + "DescEvent"), Play.Text(group + "/choice" + choice + "/Description"));
 		int count = gc._inventory.Count;
 		Play.Run("click " + group + "/choice" + choice);
 		Assert.Equal(1f, Time.timeScale);
@@ -137,7 +127,7 @@ public class BattleJobsB
 			Choose("Peril", 2, gc);
 			break;
 		}
-		NoException();
+		Play.NoException();
 	}
 
 	static DungeonInfos FindDungeon()
@@ -154,9 +144,9 @@ public class BattleJobsB
 			Assert.True(tries < 40);
 			Run("Crypt");
 			Play.Run("click Totems/Totem0");
-			string shown = Text("ObjectiveText");
+			string shown = Play.Text("ObjectiveText");
 			Objective_Infos o = Objectives_Data.OBJECTIVES.First(x => Loc(x.Description) == shown);
-			Assert.Equal(o.TokenValue.ToString(), Text("ObjectiveRewardText"));
+			Assert.Equal(o.TokenValue.ToString(), Play.Text("ObjectiveRewardText"));
 			int t = o.Type;
 			if (!paid && (t == Objectives_Data.OBJECTIVE_FAST_ENCOUNTER || t == Objectives_Data.OBJECTIVE_NORMAL_STANCE_ENCOUNTER || t == Objectives_Data.OBJECTIVE_NO_SWITCH))
 			{
@@ -170,12 +160,12 @@ public class BattleJobsB
 			{
 				// Four misses keep it; the fifth draws another (seen when the draw differs).
 				Play.Run("key N", "key N", "key N", "key N");
-				Assert.Equal(shown, Text("ObjectiveText"));
+				Assert.Equal(shown, Play.Text("ObjectiveText"));
 				Play.Run("key N");
 				Assert.Equal(0, PlayerPrefs.GetInt("GoldCoins"));
-				missed = Text("ObjectiveText") != shown;
+				missed = Play.Text("ObjectiveText") != shown;
 			}
-			NoException();
+			Play.NoException();
 		}
 	}
 
@@ -184,16 +174,16 @@ public class BattleJobsB
 	{
 		Run();
 		Assert.NotNull(Host.Resolve("GraphHint/Hint"));
-		Assert.Equal(Loc("tutorial0"), Text("HintText"));
+		Assert.Equal(Loc("tutorial0"), Play.Text("HintText"));
 		// Step 0 is done by a lane swap; the selected hero's full special bar shows step 1 at once.
 		Play.Run("drag Hero0/Collision Hero1/Collision");
 		Assert.Equal(1, PlayerInfos.TUTORIALS);
-		Assert.Equal(Loc("tutorial1"), Text("HintText"));
+		Assert.Equal(Loc("tutorial1"), Play.Text("HintText"));
 		Assert.NotNull(Host.Resolve("GraphHint/Hint"));
 		Play.Run("key Alpha1");
 		Assert.Equal(2, PlayerInfos.TUTORIALS);
 		Assert.Null(Host.Resolve("GraphHint/Hint"));
-		NoException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -203,7 +193,7 @@ public class BattleJobsB
 		Play.Run("hover StockBar/Item0", "wait 0.4");
 		Assert.Null(Host.Resolve("PopupManager/Popup"));
 		Play.Run("wait 0.2");
-		Assert.Equal(Loc(gc._inventory[0].Name), Text("PopupManager/Popup/PopupTitle"));
+		Assert.Equal(Loc(gc._inventory[0].Name), Play.Text("PopupManager/Popup/PopupTitle"));
 		Play.Run("hover Hero0/Collision");
 		Assert.Null(Host.Resolve("PopupManager/Popup"));
 		// The selected hero's weapon, special (a two-part heal text), stance, ultra and skills.
@@ -216,14 +206,14 @@ public class BattleJobsB
 		{
 			Play.Run("hover " + slot, "wait 0.6");
 			PopupInfos info = UnityEngine.Object.FindObjectOfType<PopupManager>().Infos.LastOrDefault(i => i.Id == id);
-			Assert.Equal(Loc(info == null ? id : info.Title), Text("PopupManager/Popup/PopupTitle"));
+			Assert.Equal(Loc(info == null ? id : info.Title), Play.Text("PopupManager/Popup/PopupTitle"));
 			Play.Run("hover Hero0/Collision");
 			Assert.Null(Host.Resolve("PopupManager/Popup"));
 		}
 		Assert.Equal("HEAL", a._info.Special);
 		Play.Run("hover SpecialSlot", "wait 0.6");
-		Assert.Equal(Loc("HEALDesc") + Variables.GetHeal(a._info.SpecialPower) + Loc("HEALDesc2"), Text("PopupManager/Popup/PopupDesc").Replace("\n", " "));
-		NoException();
+		Assert.Equal(Loc("HEALDesc") + Variables.GetHeal(a._info.SpecialPower) + Loc("HEALDesc2"), Play.Text("PopupManager/Popup/PopupDesc").Replace("\n", " "));
+		Play.NoException();
 	}
 
 	[Fact]
@@ -234,11 +224,11 @@ public class BattleJobsB
 		Assert.Equal(0f, Time.timeScale);
 		Assert.NotNull(Host.Resolve("Pause"));
 		for (int i = 0; i < 3; i++)
-			Assert.Equal(Hero(i)._info.STRENGTH.ToString(), Text("Pause/PauseHeroSheet" + i + "/HeroSkills/Texts/STR"));
+			Assert.Equal(Hero(i)._info.STRENGTH.ToString(), Play.Text("Pause/PauseHeroSheet" + i + "/HeroSkills/Texts/STR"));
 		Play.Run("click Pause/ResumeButton", "click Hero0/Collision");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Null(Host.Resolve("Pause"));
-		Assert.Equal(Hero(0)._info.Name, Text("HeroName"));
+		Assert.Equal(Hero(0)._info.Name, Play.Text("HeroName"));
 		Play.Run("key P");
 		Assert.NotNull(Host.Resolve("Pause"));
 		Play.Run("key Escape");
@@ -248,7 +238,7 @@ public class BattleJobsB
 		Play.Run("click Pause/GiveUpButton", "wait 2.1");
 		Assert.Contains("[scene] GameOverState", Play.Output.ToString());
 		Assert.False(PlayerInfos.GAME_WON);
-		NoException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -264,7 +254,7 @@ public class BattleJobsB
 		// No change while paused.
 		Play.Run("key P", "key A");
 		Assert.Equal(1f, Variables.SPEED_COEFF);
-		NoException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -286,6 +276,6 @@ public class BattleJobsB
 		Play.Run("key C", "wait 2.1");
 		Assert.Contains("[scene] QuestVictoryState", Play.Output.ToString());
 		Assert.True(PlayerInfos.GAME_WON);
-		NoException();
+		Play.NoException();
 	}
 }

@@ -25,4 +25,8 @@ public static class Play
 	{
 		foreach (string c in commands) Host.Run(c);
 	}
+
+	public static string Text(string path) { return Host.Resolve(path).GetComponent<TextMesh>().text; }
+
+	public static void NoException() { Assert.DoesNotContain("[exception]", Output.ToString()); }
 }

@@ -16,11 +16,6 @@ public class PreparationJobs
 		return Object.FindObjectOfType<PreparationController>();
 	}
 
-	static string Text(string path)
-	{
-		return Host.Resolve(path).GetComponent<TextMesh>().text;
-	}
-
 	static string SpriteOf(string path)
 	{
 		return Host.Resolve(path).GetComponent<SpriteRenderer>().sprite.name;
@@ -36,15 +31,15 @@ public class PreparationJobs
 		Assert.All(ctrl.currentAdvs, a => Assert.InRange(a.Token, 0, 5));
 		for (int i = 0; i < 3; i++)
 		{
-			Assert.Equal(ctrl.currentAdvs[i].Sheet.STRENGTH.ToString(), Text("HeroSheet" + i + "/HeroSkills/Texts/STR"));
+			Assert.Equal(ctrl.currentAdvs[i].Sheet.STRENGTH.ToString(), Play.Text("HeroSheet" + i + "/HeroSkills/Texts/STR"));
 			Assert.Equal(ctrl.currentAdvs[i].PreparationPic.name, SpriteOf("HeroSheet" + i + "/HeroPic"));
 		}
 
 		// Pets: three owned, the first two of the shuffle shown.
 		Assert.Equal(new[] { "Alchemist", "Healer", "Sage" }, PlayerInfos.PICKED_PETS.OrderBy(p => p));
 		var loc = Object.FindObjectOfType<LocDatabase>();
-		Assert.Equal(loc.GetLocalizedEntry(PlayerInfos.PICKED_PETS[0]), Text("PetItem0/petName"));
-		Assert.Equal(loc.GetLocalizedEntry(PlayerInfos.PICKED_PETS[1]), Text("PetItem1/petName"));
+		Assert.Equal(loc.GetLocalizedEntry(PlayerInfos.PICKED_PETS[0]), Play.Text("PetItem0/petName"));
+		Assert.Equal(loc.GetLocalizedEntry(PlayerInfos.PICKED_PETS[1]), Play.Text("PetItem1/petName"));
 		Assert.NotNull(Host.Resolve("PetItem1/Picture"));
 
 		// Next steps to the following free unlocked token.
@@ -61,14 +56,14 @@ public class PreparationJobs
 		Play.Run("click HeroSheet0/ProfileButton");
 		Assert.True(ctrl.currentAdvs[0].IsProfileB);
 		Assert.Equal(t, ctrl.currentAdvs[0].Token);
-		Assert.EndsWith(" B", Text("HeroSheet0/ProfileButton/ProfileText"));
+		Assert.EndsWith(" B", Play.Text("HeroSheet0/ProfileButton/ProfileText"));
 		Play.Run("click HeroSheet0/ProfileButton");
 		Assert.False(ctrl.currentAdvs[0].IsProfileB);
 
 		// Hire: 10 gold a new party; the button goes below 10 gold.
 		Play.Run("click HireBtn");
 		Assert.Equal(15, PlayerPrefs.GetInt("GoldCoins"));
-		Assert.Equal("15", Text("GoldText"));
+		Assert.Equal("15", Play.Text("GoldText"));
 		Assert.Equal(3, ctrl.currentAdvs.Select(a => a.Token).Distinct().Count());
 		Play.Run("click HireBtn");
 		Assert.Equal(5, PlayerPrefs.GetInt("GoldCoins"));
@@ -86,17 +81,17 @@ public class PreparationJobs
 		{
 			string item = SpriteOf("ShoppeItem" + i + "/Picture");
 			Assert.Contains(item, Shoppe.LEVEL_1);
-			Assert.Equal(Shoppe.GetItemCost(item).ToString(), Text("ShoppeItem" + i + "/PriceText"));
+			Assert.Equal(Shoppe.GetItemCost(item).ToString(), Play.Text("ShoppeItem" + i + "/PriceText"));
 		}
 		string bought = SpriteOf("ShoppeItem0/Picture");
 		int gold = 100 - Shoppe.GetItemCost(bought);
 		Play.Run("click ShoppeItem0/buyButton");
 		Assert.Equal(gold, PlayerPrefs.GetInt("GoldCoins"));
-		Assert.Equal(gold.ToString(), Text("GoldText"));
+		Assert.Equal(gold.ToString(), Play.Text("GoldText"));
 		Assert.Equal(new[] { bought }, ctrl.startingStuff);
 		Assert.Null(Host.Resolve("ShoppeItem0"));
 		for (int i = 1; i < 3; i++)
-			Assert.Equal(int.Parse(Text("ShoppeItem" + i + "/PriceText")) <= gold, Host.Resolve("ShoppeItem" + i + "/buyButton") != null);
+			Assert.Equal(int.Parse(Play.Text("ShoppeItem" + i + "/PriceText")) <= gold, Host.Resolve("ShoppeItem" + i + "/buyButton") != null);
 		Assert.DoesNotContain("[exception]", Play.Output.ToString());
 	}
 

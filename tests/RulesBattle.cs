@@ -29,7 +29,6 @@ public class RulesBattle
 	static Monster aliveMonster() { return Enumerable.Range(0, 3).Select(monster).First(m => m.alive); }
 	static T call<T>(object o, string method) { return (T)o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, null); }
 	static void calm() { for (int i = 0; i < 3; i++) monster(i).Deactivate(); }
-	static void noException() { Assert.DoesNotContain("[exception]", Play.Output.ToString()); }
 
 	// A known hero: STR 5, RES 3, DEX 8, DODGE 2, INT 4, WIS 1, with the +1 sword and the +1 shield.
 	static Adventurer plain(int i)
@@ -64,7 +63,7 @@ public class RulesBattle
 		Assert.Equal(0, h._currentSpecial);
 		h.ChangeStance();
 		Assert.Equal("NORMAL", h._currentStance);
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -97,7 +96,7 @@ public class RulesBattle
 		Variables.SPEED_COEFF = 1f;
 		h.die();
 		Assert.Equal(new[] { 0f, 0f, 0f, 0f }, new[] { h.SlowTime, h.CharmTime, h.StoneTime, h.PoisonTime });
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -122,7 +121,7 @@ public class RulesBattle
 		h.GetPoison(5);
 		h.GetHeal(0);
 		Assert.Equal(0f, h.PoisonTime);
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -159,7 +158,7 @@ public class RulesBattle
 		// A stoned hero's stance counts for nothing.
 		other.GetStone(3);
 		Assert.Equal(2, call<int>(h, "GetMagicalProtection"));
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -187,7 +186,7 @@ public class RulesBattle
 		h._currentXp = 0;
 		h.GetXP(1);
 		Assert.True(h.IsReadyToLevel());
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -227,7 +226,7 @@ public class RulesBattle
 		before = m._currentHealth;
 		gc.MonsterAttack(m);
 		Assert.Equal(before - 2, m._currentHealth);
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -253,7 +252,7 @@ public class RulesBattle
 		h.GetLevels(2);
 		Assert.False(h.IsReadyToLevel());
 		Assert.Contains("[sound] Error", Play.Output.ToString());
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -294,7 +293,7 @@ public class RulesBattle
 		h._currentUltra = 0;
 		h.GetHit(new Attack(7, Attack.ATTACK_ASTRAL));
 		Assert.Equal(new[] { 2, 0 }, new[] { h._currentSpecial, h._currentUltra });
-		noException();
+		Play.NoException();
 	}
 
 	static Item_Infos item(string id) { return Item_Data.GetItem(id); }
@@ -326,7 +325,7 @@ public class RulesBattle
 		Assert.Equal(new[] { "MIMIC", "MEW_3", "MEW_4", "MEW_5" }, gc._inventory.Select(i => i.Id));
 		gc.DetectItemDropOnCharacter();
 		Assert.Equal("MEW_2", h.CurrentStuff.Weapon.Id);
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -350,7 +349,7 @@ public class RulesBattle
 		int hp = m._currentHealth;
 		feed("Elemental", "MEW_9");
 		Assert.Equal(hp - Variables.GetDamages(-17, 0, m._info.WISDOM), m._currentHealth);
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -377,7 +376,7 @@ public class RulesBattle
 		h._currentXp = 0;
 		use("LEARN", 1);
 		Assert.True(h.IsReadyToLevel());
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -404,7 +403,7 @@ public class RulesBattle
 		// A PROTECT stance wins over both.
 		hero(1)._currentStance = "PROTECT";
 		Assert.Equal(1, hit());
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -421,7 +420,7 @@ public class RulesBattle
 		Play.Run("wait 0.04");
 		Assert.False(Host.Resolve("Surrounded").GetComponent<SpriteRenderer>().enabled);
 		Assert.True(Host.Resolve("Overwhelmed").GetComponent<SpriteRenderer>().enabled);
-		noException();
+		Play.NoException();
 	}
 
 	[Fact]
@@ -436,6 +435,6 @@ public class RulesBattle
 			gc.endCurrentEncounter();
 			Assert.Equal(gold + reward, PlayerPrefs.GetInt("GoldCoins"));
 		}
-		noException();
+		Play.NoException();
 	}
 }
