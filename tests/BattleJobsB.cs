@@ -194,6 +194,10 @@ public class BattleJobsB
 		Assert.Null(Host.Resolve("PopupManager/Popup"));
 		Play.Run("wait 0.2");
 		Assert.Equal(Loc(gc._inventory[0].Name), Play.Text("PopupManager/Popup/PopupTitle"));
+		// A potion has its own descriptive popup, not a built shield one.
+		Play.Run("hover StockBar/Item1", "wait 0.6");
+		Assert.Equal(Loc("POT"), Play.Text("PopupManager/Popup/PopupTitle"));
+		Assert.Equal(Loc("POTDesc"), Play.Text("PopupManager/Popup/PopupDesc").Replace("\n", " "));
 		Play.Run("hover Hero0/Collision");
 		Assert.Null(Host.Resolve("PopupManager/Popup"));
 		// The selected hero's weapon, special (a two-part heal text), stance, ultra and skills.
