@@ -36,7 +36,12 @@ namespace UnityEngine
 				case "click": if (Hover(w[1])) { Press(); Release(); } break;
 				case "drag": if (Hover(w[1])) { Press(); if (Hover(w[2])) Release(); } break;
 				case "key":
-					Input.down = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
+					if (!Enum.GetNames(typeof(KeyCode)).Contains(w[1]))
+					{
+						Scene.Print("unknown key " + w[1]);
+						break;
+					}
+					Input.down = Enum.Parse<KeyCode>(w[1]);
 					Scene.Frame(null);
 					Input.up = Input.down;
 					Input.down = null;
