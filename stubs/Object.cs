@@ -64,13 +64,20 @@ namespace UnityEngine
 		{
 			Component found = components.FirstOrDefault(c => type.IsInstanceOfType(c));
 			if (found != null || !Scene.MayAdd(this, type)) return found;
-			return AddComponent(type);
+			return AddBlank(type);
 		}
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			T found = Scene.Subtree(this, false).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
-			if (found == null && Scene.IsMedia(typeof(T))) return (T)AddComponent(typeof(T));
+			if (found == null && Scene.IsMedia(typeof(T))) return (T)AddBlank(typeof(T));
 			return found;
+		}
+		// Missing art is blank: a SpriteRenderer added so shows a blank Sprite named after its object.
+		Component AddBlank(Type type)
+		{
+			Component c = AddComponent(type);
+			if (c is SpriteRenderer r) r.sprite = new Sprite { name = name };
+			return c;
 		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
 		{

@@ -52,7 +52,7 @@ public class BattleJobsA
 		Assert.Equal(Enumerable.Range(0, 3).Sum(i => Hero(i)._info.LUCK).ToString(), Play.Text("LuckCounter"));
 		// The wood shield in stock beats no armour.
 		Assert.Equal("SHI_1", Sprite("Item0/Picture"));
-		Assert.True(Shown("Item0/IsBetter"));
+		Assert.Equal("IsBetter sprite=IsBetter", Host.Show("Item0/IsBetter"));
 
 		Play.Run("click Hero2/Collision");
 		Assert.False(Shown("Hero1/SelectionSprite"));

@@ -191,7 +191,7 @@ public class MenuJobs
 		Assert.Equal("MoneyText text=\"1200\"", Host.Show("MoneyText"));
 		Assert.Contains("Alchemist", PlayerInfos.GetPets());
 		Play.Run("click Merchant", "click BuyButton");
-		Assert.Equal("Merchant sprite=Merchant2\n  priceBar\n    PriceText text=\"500\"", Host.Show("Merchant"));
+		Assert.Equal("Merchant sprite=Merchant2\n  priceBar sprite=priceBar\n    PriceText text=\"500\"", Host.Show("Merchant"));
 		Play.Run("click Rogue", "click BuyButton");
 		Assert.Equal("CrystalText text=\"0\"", Host.Show("CrystalText"));
 		Assert.Equal(0, PlayerPrefs.GetInt("GoldCoins"));
