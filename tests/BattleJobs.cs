@@ -72,7 +72,7 @@ public class BattleJobs
 			for (int i = 0; i < 3; i++)
 				healed &= Host.Show("Hero" + i + "/HUD_Status").Contains("text=\"7\"");
 			Assert.Equal(t == PlayerInfos.TOTEM_SNAKE, healed);
-			Assert.DoesNotContain("[exception]", Play.Output.ToString());
+			Play.NoException();
 		}
 	}
 
@@ -94,7 +94,7 @@ public class BattleJobs
 		Assert.True(PlayerInfos.GAME_WON);
 		Assert.Equal(5, PlayerInfos.GAME_ENCOUNTERS);
 		Assert.Equal("Peasant", PlayerInfos.GAME_QUEST_ID);
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
+		Play.NoException();
 
 		// All heroes dead ends the run.
 		Start("Peasant");
@@ -103,7 +103,7 @@ public class BattleJobs
 		Play.Run("key D", "wait 2.5");
 		Assert.Contains("[scene] GameOverState", Play.Output.ToString());
 		Assert.False(PlayerInfos.GAME_WON);
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
+		Play.NoException();
 	}
 
 	[Fact]
@@ -127,7 +127,7 @@ public class BattleJobs
 		string[] lines = Play.Output.ToString().Split('\n');
 		Assert.Equal("[music] BossMusic", System.Array.FindLast(lines, l => l.StartsWith("[music]")));
 		Assert.True(Camera.main.GetComponent<AudioSource>().loop);
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
+		Play.NoException();
 	}
 
 	[Fact]
@@ -138,7 +138,7 @@ public class BattleJobs
 		// Three chapters without a boss: two tickets, no boss icon.
 		Assert.Contains("ChapterNumber text=\"2\"", Host.Show("ProgressBar"));
 		Assert.False(Host.Resolve("ProgressBar/BossIcon").GetComponent<Renderer>().enabled);
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
+		Play.NoException();
 
 		Start("Peasant");
 		Play.Run("wait 0.5");
@@ -156,6 +156,6 @@ public class BattleJobs
 		Play.Run("wait 1");
 		Assert.False(background == Host.Resolve("BACKGROUND"));
 		Assert.NotNull(Host.Resolve("BACKGROUND"));
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
+		Play.NoException();
 	}
 }

@@ -55,7 +55,7 @@ public class MenuJobs
 		Assert.Null(Host.Resolve("CameraFade"));
 		Play.Run("click BackButton", "wait 2.1");
 		Assert.Contains("[scene] MainMenuState", Out);
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 
 	[Fact]
@@ -64,7 +64,7 @@ public class MenuJobs
 		Play.Start("MainMenuState");
 		Play.Run("wait 0.1", "click QuitButton");
 		Assert.True(Host.Quitting);
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 
 	[Fact]
@@ -80,7 +80,7 @@ public class MenuJobs
 		Assert.Contains("musicJauge scale=(0.9, 0.9, 1)", Host.Show("SoundPopup"));
 		Assert.Contains("soundJauge scale=(0.1, 0.1, 1)", Host.Show("SoundPopup"));
 		Assert.Equal(2, Regex.Matches(Out, @"\[sound\] CheckSound").Count);
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 
 	[Fact]
@@ -90,7 +90,7 @@ public class MenuJobs
 		Play.Run("wait 0.1");
 		Assert.Equal("achievement3\n  CrownPic sprite=Crown\n  achText text=\"Equip 100 items\"", Host.Show("achievement3"));
 		Assert.Equal("achievement0\n  CrownPic\n  achText text=\"Play for one hour\"", Host.Show("achievement0"));
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 
 	[Fact]
@@ -111,7 +111,7 @@ public class MenuJobs
 		Play.Start("MainMenuState", true);
 		Play.Run("wait 0.1");
 		Assert.Equal(0, PlayerInfos.TOTAL_MONSTER_KILLED);
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 
 	[Fact]
@@ -134,7 +134,7 @@ public class MenuJobs
 		{
 			Environment.SetEnvironmentVariable("LANG", lang);
 		}
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 
 	[Fact]
@@ -149,7 +149,7 @@ public class MenuJobs
 			Assert.Equal("Banner" + banner, Host.Show("Banner"));
 			Assert.Equal("Background sprite=MenuBackground" + back, Host.Show("Background"));
 			Assert.NotNull(Host.Resolve("Options"));
-			Assert.DoesNotContain("[exception]", Out);
+			Play.NoException();
 		}
 		Play.Run("hover Title", "wait 0.1");
 		Assert.Equal(1.3f, Host.Resolve("Cursor").transform.position.x, 2);
@@ -174,7 +174,7 @@ public class MenuJobs
 		Assert.Equal("PreparationState", Host.Resolve("PlayButton").GetComponent<NavigationButton>().StateToStartOnClick);
 		Assert.Equal("TitleText text=\"The Crypt\"", Host.Show("TitleText"));
 		Assert.Equal("Pic sprite=CryptPic", Host.Show("Pic"));
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 
 	[Fact]
@@ -197,7 +197,7 @@ public class MenuJobs
 		Assert.Equal(0, PlayerPrefs.GetInt("GoldCoins"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Merchant"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Rogue"));
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 
 	[Fact]
@@ -218,7 +218,7 @@ public class MenuJobs
 		Assert.Equal("GoldGain text=\"+20\"", Host.Show("GoldGain"));
 		Assert.Equal(1080, PlayerPrefs.GetInt("GoldCoins"));
 		Assert.Equal(3600f, PlayerPrefs.GetFloat("totalTimeSpent"));
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 
 	[Fact]
@@ -239,7 +239,7 @@ public class MenuJobs
 		Assert.Equal(2, PlayerPrefs.GetInt("Crystals"));
 		Assert.Equal(5, PlayerPrefs.GetInt("Fame"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Crypt"));
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 
 	[Fact]
@@ -262,6 +262,6 @@ public class MenuJobs
 		Assert.Equal("HeroName", Host.Show("HeroName"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Fame"));
 		Assert.NotNull(Host.Resolve("End(Clone)"));
-		Assert.DoesNotContain("[exception]", Out);
+		Play.NoException();
 	}
 }

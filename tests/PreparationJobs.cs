@@ -69,7 +69,7 @@ public class PreparationJobs
 		Assert.Equal(5, PlayerPrefs.GetInt("GoldCoins"));
 		Assert.Null(Host.Resolve("HireBtn"));
 		Assert.Contains("[sound] Money", Play.Output.ToString());
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
+		Play.NoException();
 	}
 
 	[Fact]
@@ -92,7 +92,7 @@ public class PreparationJobs
 		Assert.Null(Host.Resolve("ShoppeItem0"));
 		for (int i = 1; i < 3; i++)
 			Assert.Equal(int.Parse(Play.Text("ShoppeItem" + i + "/PriceText")) <= gold, Host.Resolve("ShoppeItem" + i + "/buyButton") != null);
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
+		Play.NoException();
 	}
 
 	[Fact]
@@ -109,7 +109,7 @@ public class PreparationJobs
 		Assert.Equal(party, PlayerInfos.PICKED_PARTY);
 		Assert.Equal(new[] { bought }, PlayerInfos.STARTING_ITEMS);
 		Assert.Equal(new[] { "Smith" }, PlayerInfos.PICKED_PETS);
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
+		Play.NoException();
 	}
 
 	[Fact]
@@ -129,6 +129,6 @@ public class PreparationJobs
 			Assert.Equal(ctrl.currentAdvs[i].Sheet.Special, SpriteOf("HeroSheet" + i + "/HeroSkills/SpecialPic"));
 			Assert.Equal(ctrl.currentAdvs[i].Sheet.StartingStuff[0], SpriteOf("HeroSheet" + i + "/HeroStuff/Weapon"));
 		}
-		Assert.DoesNotContain("[exception]", Play.Output.ToString());
+		Play.NoException();
 	}
 }
