@@ -781,8 +781,8 @@ public class Adventurer : Protagonist
 	/// <returns>The magical protection.</returns>
 	protected override int GetMagicalProtection ()
 	{
-		// The multiplier starts at 1 and is cut by the surround malus. The armour modifier also
-		// counts toward magical protection.
+		// The multiplier starts at 1 and is cut by the surround malus. The armour modifier's
+		// magnitude also counts toward magical protection.
 		float bonus = 1;
 		if (GameObject.FindObjectOfType <GameController> ().IsAnyStancing ("ANTISPELL")) {
 			bonus = Variables.STANCE_BUFF;
@@ -796,17 +796,17 @@ public class Adventurer : Protagonist
 		}
 
 		if (CurrentStuff.Armor_Rune != null && CurrentStuff.Armor_Rune.ExtraVariable == Item_Data.RUNE_WATER) {
-			return Mathf.RoundToInt(bonus*(_info.WISDOM + CurrentStuff.Armor_Rune.Modifier + GetArmorModifier ()));
+			return Mathf.RoundToInt(bonus*(_info.WISDOM + CurrentStuff.Armor_Rune.Modifier + GetMagicArmorModifier ()));
 		}
-		return Mathf.RoundToInt(bonus*(_info.WISDOM + GetArmorModifier ()));
+		return Mathf.RoundToInt(bonus*(_info.WISDOM + GetMagicArmorModifier ()));
 	}
 
     /// <summary>
     /// Can the hero dodge?
     /// </summary>
     protected override int GetDodge() {
-		// Being heavily surrounded removes dodge entirely. The wind rune bonus only takes effect
-		// with DANCE or CHINK; otherwise the base value is returned.
+		// Being heavily surrounded removes dodge entirely. The wind rune bonus counts in every
+		// stance.
 		if (GameObject.FindObjectOfType<GameController> ().GetSurroundedMalus () == 2) {
 			return 0;
 		}
@@ -820,7 +820,7 @@ public class Adventurer : Protagonist
 		if (_currentStance == "CHINK") {
 			return dodge / Variables.STANCE_BUFF;
 		}
-		return base.GetDodge ();
+		return HasNoDodge () ? 0 : dodge;
 	}
 	
     /// <summary>

@@ -90,7 +90,9 @@ public class AltManager {
 	public void UpdateAlteration(string id, float factor){
 		for(int i = 0; i < alterations.Count; i++){
 			if(alterations[i].Id == id){
-				graph_alterations[i].transform.FindChild("AlteJauge").transform.localScale = new Vector3(factor, 1, 1);
+				if(i < 3){
+					graph_alterations[i].transform.FindChild("AlteJauge").transform.localScale = new Vector3(factor, 1, 1);
+				}
 				if(factor <= 0f){
 					RemoveAlteration(id);
 				}

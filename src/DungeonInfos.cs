@@ -193,10 +193,10 @@ public class DungeonInfos : MonoBehaviour
 		if (RenfortMonster.Name != string.Empty)
 			return RenfortMonster;
 		
-		// With the defaults 2 and 4, this picks chapter 2 or 3, or 4 only when Random.value is
-		// exactly 1. The id is 0..3. Monsters must have rows and entries that large.
-		int randomChapter = MinChapterRenfort + Mathf.FloorToInt (UnityEngine.Random.value * (MaxChapterRenfort - MinChapterRenfort));
-		int randomId = Mathf.FloorToInt(UnityEngine.Random.value * MaxIdRenfort);
+		// With the defaults 2 and 4, this picks chapter 2 or 3. The id is 0..3. Monsters must have
+		// rows and entries that large.
+		int randomChapter = UnityEngine.Random.Range (MinChapterRenfort, MaxChapterRenfort);
+		int randomId = UnityEngine.Random.Range(0, MaxIdRenfort);
 		return Monsters [randomChapter].monsterInfosArray [randomId];
 	}
 
@@ -284,7 +284,7 @@ public class DungeonInfos : MonoBehaviour
 
 		// Patterns is indexed by encounter number within the chapter, so it needs
 		// EncounterPerChapter entries.
-		int randomPatternId = Mathf.FloorToInt(UnityEngine.Random.value * tmpLevelPatterns [encounter].levelPatterns.Length);
+		int randomPatternId = UnityEngine.Random.Range(0, tmpLevelPatterns [encounter].levelPatterns.Length);
 
 		thisRandomPattern = tmpLevelPatterns[encounter].levelPatterns [randomPatternId];
 

@@ -68,6 +68,8 @@ public class GameController : MonoBehaviour
 		// be exchanged.
 		if(_special_ProtecterId==_selectedAdventurer){
 			_special_ProtecterId=_adventurerUnderMouse;
+		}else if(_special_ProtecterId==_adventurerUnderMouse){
+			_special_ProtecterId=_selectedAdventurer;
 		}
 
 
@@ -490,8 +492,8 @@ public class GameController : MonoBehaviour
 		}
 
 		for(int i=0;i<2;i++){
-			// Pets are only checked when two were picked, which keeps index 1 within the array.
-			if(PlayerInfos.PICKED_PETS.Length>1){
+			// Only picked pets are checked, which keeps index i within the array.
+			if(PlayerInfos.PICKED_PETS.Length>i){
 				if(PlayerInfos.PICKED_PETS[i]=="Healer" || PlayerInfos.PICKED_PETS[i]=="Alchemist"){
 					return false;
 				}
@@ -963,7 +965,7 @@ public class GameController : MonoBehaviour
 			}
 		}
 		if(aliveMonsters.Count>0){
-			return aliveMonsters[Mathf.FloorToInt(Random.value*aliveMonsters.Count)].transform.tag;
+			return aliveMonsters[Random.Range(0,aliveMonsters.Count)].transform.tag;
 		}
 		return string.Empty;
 	}
@@ -996,7 +998,7 @@ public class GameController : MonoBehaviour
 			}
 		}
 		// This assumes at least one hero is alive. An empty list would make the indexing throw.
-		return aliveIds[Mathf.FloorToInt(Random.value*aliveIds.Count)];
+		return aliveIds[Random.Range(0,aliveIds.Count)];
 	}
 
 	public void AdventurerAttack(Adventurer adventurer){
@@ -1167,7 +1169,7 @@ public class GameController : MonoBehaviour
 		string advIDToReportXp=monster.getTargetTag();
 		if(monster._info.Special=="RANGED"){
 			Adventurer[] advs=GetAliveAdventurers();
-			advIdToHit=advs[Mathf.FloorToInt(Random.value*advs.Length)].transform.tag;
+			advIdToHit=advs[Random.Range(0,advs.Length)].transform.tag;
 		}
 		// Targets are overridden in order: a random one for RANGED, then the protect special, then
 		// any PROTECT stance. The last one wins.
@@ -1233,7 +1235,7 @@ public class GameController : MonoBehaviour
 		if(wounded.Count==0){
 			return -1;
 		}
-		return wounded[Mathf.FloorToInt(Random.value*wounded.Count)];
+		return wounded[Random.Range(0,wounded.Count)];
 	}
 
 	public void DetectSelection(string selectedTag){
@@ -1439,7 +1441,7 @@ public class GameController : MonoBehaviour
 	}
 
 	public void DetectItemSwitchInInventory(){
-		if(_itemUnderMouse==-1 || _selectedItemIsFromStuff==true ||_selectedItem==-1){
+		if(_itemUnderMouse==-1 || _itemUnderMouse>=_inventory.Count || _selectedItemIsFromStuff==true ||_selectedItem==-1){
 			return;
 		}
 		changeCursor();
@@ -1951,7 +1953,7 @@ public class GameController : MonoBehaviour
 		if(aliveList.Count==0){
 			return null;
 		}
-		return aliveList[Mathf.FloorToInt(Random.value * aliveList.Count)];
+		return aliveList[Random.Range(0, aliveList.Count)];
 	}
 	
 	private Adventurer[] GetAliveAdventurers(){
@@ -1992,7 +1994,7 @@ public class GameController : MonoBehaviour
 				adventurerXP=GetAdventurerWithId("adventurer"+i).CurrentLevel*Variables.XP_TO_LEVEL+GetAdventurerWithId("adventurer"+i)._currentXp;
 				// Numbed heroes are only chosen when there is no other candidate. The first living
 				// hero is always taken as the starting point.
-				if(lowestAdv==null || ( GetAdventurerWithId("adventurer"+i).numbTime<=0 && adventurerXP<lowest)){
+				if(lowestAdv==null || ( GetAdventurerWithId("adventurer"+i).numbTime<=0 && (adventurerXP<lowest || lowestAdv.numbTime>0))){
 					lowest=adventurerXP;
 					lowestAdv=GetAdventurerWithId("adventurer"+i);
 				}

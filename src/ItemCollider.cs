@@ -44,8 +44,8 @@ public class ItemCollider : MonoBehaviour {
     public void Animate()
     {
         // The rest height is captured on the first call only; a slot whose real rest height is 0
-        // is re-captured on every call.
-        if (_posY == 0)
+        // is re-captured on every call made while it rests.
+        if (_posY == 0 && !_animated)
             _posY = transform.localPosition.y;
         
         transform.localPosition = new Vector3(transform.localPosition.x, _posY + 0.4f, transform.localPosition.z);

@@ -211,7 +211,7 @@ public class Item_Data : MonoBehaviour {
             return GetItem("MEW_1");
         }
 
-        Item_Infos lootItem = loots[(int)Mathf.FloorToInt(Random.value * loots.Count)];
+        Item_Infos lootItem = loots[Random.Range(0, loots.Count)];
 
         return lootItem;
     }
@@ -247,7 +247,7 @@ public class Item_Data : MonoBehaviour {
             return GetItem("POT");
         Item_Infos[] availablePotions = new Item_Infos[POTIONS.Length];
         System.Array.Copy(POTIONS,availablePotions,POTIONS.Length);
-        return availablePotions[Mathf.FloorToInt(Random.value*availablePotions.Length)];
+        return availablePotions[Random.Range(0,availablePotions.Length)];
     }
 
     public static Item_Infos GetScroll()

@@ -9,7 +9,7 @@ public class LevelSelectorController : MonoBehaviour {
     GameObject Desc;
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
         // Both objects are found before being deactivated, because GameObject.Find skips inactive
         // objects.
         this.PlayButton = GameObject.Find("PlayButton");

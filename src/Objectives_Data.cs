@@ -63,6 +63,6 @@ public class Objectives_Data {
     //return a random objective data object
     static public Objective_Infos GetRandomObjective(){
         // A uniform pick over the table, so adding an entry changes every objective's odds.
-        return OBJECTIVES[(int)Mathf.FloorToInt(Random.value*OBJECTIVES.Length)];
+        return OBJECTIVES[Random.Range(0,OBJECTIVES.Length)];
     }
 }

@@ -17,9 +17,9 @@ public class OneShotFX : MonoBehaviour {
     if (GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length != 0)
     {
       // if animation is complete, we destroy it
-      if (GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime >= GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length)//animation length set in unity editor
+      if (GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime >= 1)
       {
-        // Destroys once normalizedTime reaches the state's length value.
+        // Destroys once normalizedTime reaches 1, the end of the state's first loop.
         Destroy(transform.gameObject);
       }
     }

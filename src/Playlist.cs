@@ -43,7 +43,7 @@ public class Playlist : MonoBehaviour {
 
 		//Fade out
 		if (isFadingOut) {
-			// Fades by 0.02 per frame, so about 50 frames, no matter the frame rate.
+			// Fades by 0.02 per frame from the music volume, so at most 50 frames, no matter the frame rate.
 			currentVolume -= 0.02f;
 
 			GetComponent<AudioSource>().volume = currentVolume;
@@ -69,12 +69,12 @@ public class Playlist : MonoBehaviour {
 	}
 
 	private void stopMusicForBoss() {
+		currentVolume = SoundManager.MusicVolume;
 		isFadingOut = true;
 	}
 
 	private void PlayBossMusic() {
-		// Random.value can be 1, so the index can equal the array length.
-		GetComponent<AudioSource>().clip = BossMusics[Mathf.FloorToInt(Random.value * BossMusics.Length)];
+		GetComponent<AudioSource>().clip = BossMusics[Random.Range(0, BossMusics.Length)];
 		GetComponent<AudioSource>().loop = true;
 		GetComponent<AudioSource>().Play();
 	}
@@ -86,7 +86,7 @@ public class Playlist : MonoBehaviour {
 		// Rerolls until the track differs from the last one. A list of one track breaks out to
 		// avoid an endless loop.
 		while (sid == lastSondId) {
-			sid = Mathf.FloorToInt(Random.value * Musics.Length);
+			sid = Random.Range(0, Musics.Length);
 			if (Musics.Length <= 1) break;
 		}
 

@@ -119,11 +119,15 @@ public class BattleJobs
 		string[] tracks = Play.Output.ToString().Split("[music] ");
 		Assert.True(tracks.Length >= 3);
 		Assert.NotEqual(tracks[1].Substring(0, 6), tracks[2].Substring(0, 6));
-		// Play on to the boss: the music fades out into the looping boss track.
+		// Play on to the boss: the music fades out from the player's volume into the looping boss track.
+		SoundManager.MusicVolume = 0.2f;
 		Play.Run("key A");
 		for (int i = 0; i < 600 && !GameObject.FindObjectOfType<DungeonInfos>().IsBossBattle(); i++)
 			PlayOut(1);
+		Play.Run("wait 0.1");
+		Assert.True(Camera.main.GetComponent<AudioSource>().volume <= 0.2f);
 		Play.Run("wait 2");
+		SoundManager.MusicVolume = 1f;
 		string[] lines = Play.Output.ToString().Split('\n');
 		Assert.Equal("[music] BossMusic", System.Array.FindLast(lines, l => l.StartsWith("[music]")));
 		Assert.True(Camera.main.GetComponent<AudioSource>().loop);

@@ -119,6 +119,9 @@ public class BattleJobsA
 		Play.Run("drag StructureShieldRune Item3");
 		Assert.Null(knight.CurrentStuff.Armor_Rune);
 		Assert.Equal(new[] { "RUN_4", "SCR", "MEW_1" }, Stock(gc));
+		// An empty stock slot takes nothing.
+		Play.Run("drag Item0 Item3");
+		Assert.Equal(new[] { "RUN_4", "SCR", "MEW_1" }, Stock(gc));
 
 		// Stuff goes to another hero; a scroll gives a level.
 		Play.Run("drag StructureShield Hero1/Collision");

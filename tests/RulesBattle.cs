@@ -91,6 +91,8 @@ public class RulesBattle
 		Play.Run("wait 1.1");
 		Variables.SPEED_COEFF = 2f;
 		h.GetWeak(4);
+		// A fourth status has no icon but its timer still runs.
+		h.GetPoison(1);
 		Play.Run("wait 1");
 		Assert.InRange(h.WeakTime, 1.9f, 2.1f);
 		Variables.SPEED_COEFF = 1f;
@@ -172,7 +174,7 @@ public class RulesBattle
 		Assert.Equal(7, call<int>(h, "GetArmor"));
 		runes("RUN_2", "RUN_2");
 		Assert.Equal(11, call<int>(h, "GetDexterity"));
-		Assert.Equal(2, call<int>(h, "GetDodge"));
+		Assert.Equal(5, call<int>(h, "GetDodge"));
 		h._currentStance = "DANCE";
 		Assert.Equal(10, call<int>(h, "GetDodge"));
 		runes("RUN_5", "RUN_5");
